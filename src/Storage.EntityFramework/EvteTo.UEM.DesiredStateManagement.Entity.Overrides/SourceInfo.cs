@@ -1,0 +1,10 @@
+namespace EvteTo.UEM.DesiredStateManagement.Entity.Overrides
+{
+    /// <summary>
+    /// Source of an override.
+    /// </summary>
+    public class SourceInfo
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace EvteTo.UEM.DesiredStateManagement.Entity
+{
+    /// <summary>
+    /// Type of a managed resource.
+    /// </summary>
+    public enum ResourceType
+    {
+        Application,
+        Profile,
+        Script
+    }
+}

@@ -1,0 +1,11 @@
+namespace EvteTo.UEM.WorkflowEngine
+{
+    /// <summary>
+    /// Event that starts a workflow.
+    /// </summary>
+    public enum TriggerEvent
+    {
+        None,
+        DeviceState
+    }
+}
