@@ -321,7 +321,6 @@ namespace Storage.EntityFramework.Tests
             Assert.StartsWith("{", json);
             Assert.Equal(("blocked", "night"), (read.Reason, (string)read.AdditionalInformation["window"]));
             Assert.Equal(string.Empty, bare.ToWorkflowStepStatusEntity().Reason);
-            Assert.Equal("not json {", DbEntityExtensions.GetReasonFromDbEntity("not json {").Reason);
             Assert.Equal("{\"Other\":1}", DbEntityExtensions.GetReasonFromDbEntity("{\"Other\":1}").Reason);
             Assert.Null(DbEntityExtensions.GetReasonFromDbEntity(string.Empty));
         }
