@@ -476,7 +476,7 @@ namespace Storage.Common
             {
                 StepUuid = new Guid(entity.StepUuid),
                 Status = string.IsNullOrEmpty(entity.Status)
-                ? (WorkflowStepStatus)2 : (WorkflowStepStatus)Enum.Parse(typeof(WorkflowStepStatus), entity.Status, true),
+                ? WorkflowStepStatus.Pending : (WorkflowStepStatus)Enum.Parse(typeof(WorkflowStepStatus), entity.Status, true),
                 DeviceUuid = new Guid(entity.ContextIdentifier),
                 WorkflowUuid = workflowUuid,
                 LastModifiedOn = entity.LastModifiedOn,
@@ -515,7 +515,7 @@ namespace Storage.Common
             return new DeviceWorkflow
             {
                 WorkflowUuid = new Guid(entity.WorkflowUuid),
-                Status = string.IsNullOrEmpty(entity.Status) ? (WorkflowStatus)2 : (WorkflowStatus)Enum.Parse(typeof(WorkflowStatus), entity.Status, true),
+                Status = string.IsNullOrEmpty(entity.Status) ? WorkflowStatus.Pending : (WorkflowStatus)Enum.Parse(typeof(WorkflowStatus), entity.Status, true),
                 DeviceUuid = new Guid(entity.ContextIdentifier),
                 LastModifiedOn = entity.LastModifiedOn,
             };
