@@ -401,7 +401,7 @@ namespace Storage.Common
                 trigger.TriggerId = entity.WorkflowTriggerId;
                 trigger.TriggerType = Enum.TryParse<TriggerType>(entity.TriggerType, out TriggerType triggerType) ? triggerType : default(TriggerType);
                 trigger.TriggerEventValue = Enum.TryParse<TriggerEvent>(entity.EventTriggerValue, out TriggerEvent val) ? val : default(TriggerEvent);
-                trigger.ScheduleTriggerValueInMins = int.TryParse(entity.SchedulerTriggerValue, out int minsint) ? (long)minsint : 0;
+                trigger.ScheduleTriggerValueInMins = int.TryParse(entity.SchedulerTriggerValue, out int minsint) ? minsint : 0;
                 trigger.DeviceStateEvents = entity.DeviceStateEvents;
                 workflowTriggers.Add(trigger);
             }
