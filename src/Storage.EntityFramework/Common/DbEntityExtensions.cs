@@ -213,7 +213,7 @@ namespace Storage.Common
             {
                 ActionId = actionEntity.ActionId,
                 ActionType = actionEntity.ActionType.ToString(),
-                ActionUuid = System.Guid.NewGuid().ToString(),
+                ActionUuid = Guid.NewGuid().ToString(),
                 DeviceUuid = actionEntity.DeviceUuid.ToString(),
                 ResourceUuid = actionEntity.ResourceUuid.ToString(),
                 UserUuid = actionEntity.UserUuid.ToString(),
