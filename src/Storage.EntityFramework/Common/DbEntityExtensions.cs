@@ -233,19 +233,19 @@ namespace Storage.Common
         /// <summary>
         /// Create ConflictResolutionStateModel from entity
         /// </summary>
-        public static List<ConflictResolutionStateModel> ToConflictResolutionStateModel(this DsmConflictStateModel dsmActionStore)
+        public static List<ConflictResolutionStateModel> ToConflictResolutionStateModel(this DsmConflictStateModel dsmConflictState)
         {
-            return JsonConvert.DeserializeObject<List<ConflictResolutionStateModel>>(dsmActionStore.ConflictExecutionTrail);
+            return JsonConvert.DeserializeObject<List<ConflictResolutionStateModel>>(dsmConflictState.ConflictExecutionTrail);
         }
 
         /// <summary>
         /// Create ResourceExecutionHierarchy from entity
         /// </summary>
-        public static ResourceExecutionHierarchy ToResourceExecutionHierarchy(this DsmConflictStateModel dsmActionStore)
+        public static ResourceExecutionHierarchy ToResourceExecutionHierarchy(this DsmConflictStateModel dsmConflictState)
         {
-            var resourceType = (ResourceType)Enum.Parse(typeof(ResourceType), dsmActionStore.ResourceType);
-            var resourceHierarchyNode = JsonConvert.DeserializeObject<ResourceHierarchyNode[]>(dsmActionStore.ResourceHierarchyNode);
-            return new ResourceExecutionHierarchy(dsmActionStore.ResourceIdentifier, resourceType, resourceHierarchyNode);
+            var resourceType = (ResourceType)Enum.Parse(typeof(ResourceType), dsmConflictState.ResourceType);
+            var resourceHierarchyNode = JsonConvert.DeserializeObject<ResourceHierarchyNode[]>(dsmConflictState.ResourceHierarchyNode);
+            return new ResourceExecutionHierarchy(dsmConflictState.ResourceIdentifier, resourceType, resourceHierarchyNode);
         }
 
         public static Override ToOverrideModel(this OverrideModel entity)
