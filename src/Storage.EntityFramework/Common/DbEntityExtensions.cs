@@ -472,7 +472,7 @@ namespace Storage.Common
                 entity.LastModifiedOn = DateTime.UtcNow;
             }
 
-            DeviceWorkflowStep stepStatus = new DeviceWorkflowStep
+            return new DeviceWorkflowStep
             {
                 StepUuid = new Guid(entity.StepUuid),
                 Status = string.IsNullOrEmpty(entity.Status)
@@ -488,7 +488,6 @@ namespace Storage.Common
                 StepStatusReason = GetReasonFromDbEntity(entity.Reason),
                 Reason = GetReasonFromDbEntity(entity.Reason)?.Reason,
             };
-            return stepStatus;
         }
 
         public static WorkflowStatusModel ToWorkflowStatusEntity(this DeviceWorkflow model, WorkflowStatusModel entity = null)
